@@ -211,7 +211,7 @@ public class Jogo : MonoBehaviour {
 		GameObject.FindGameObjectWithTag("MainCamera").transform.position = new Vector3(37.3f, 12, -11.8f);
 		GameObject.FindGameObjectWithTag("MainCamera").transform.rotation = Quaternion.Euler(new Vector3(35.6f, 297.9f, 0));
 
-		iTween.RotateTo(GameObject.FindGameObjectWithTag("MainCamera"),iTween.Hash("time",2,"delay",0,"position",new Vector3(28, 315, 0),"easetype",iTween.EaseType.easeOutExpo));
+		iTween.RotateTo(GameObject.FindGameObjectWithTag("MainCamera"),iTween.Hash("time",2,"delay",0,"rotation",new Vector3(28, 315, 0),"easetype",iTween.EaseType.easeOutExpo));
 		iTween.MoveTo(GameObject.FindGameObjectWithTag("MainCamera"),iTween.Hash("time",2,"delay",0.2f,"position",new Vector3(37.3f, 25.3f, -11.8f),"easetype",iTween.EaseType.easeOutExpo));
 
 		GameObject.Find("CameraVoadora").camera.enabled = false;

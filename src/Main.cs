@@ -56,6 +56,7 @@ public class Main : MonoBehaviour {
 		
 		// tocar sons:
 		audio.PlayOneShot(sound_JanelaEntrada,2.0f);
+		StartCoroutine(playsounds());
 		
 		// puxar eixos do centro:
 		gui_painel1 = Resources.Load("GUI/gui_painel1", typeof(Texture2D)) as Texture2D;
