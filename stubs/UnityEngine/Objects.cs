@@ -146,9 +146,9 @@ namespace UnityEngine
 	{
 		readonly List<Transform> children = new List<Transform>();
 		Transform _parent;
-		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
-		public Vector3 localScale = new Vector3(1, 1, 1);
+		public Vector3 position { get; set; }
+		public Quaternion rotation { get; set; } = Quaternion.identity;
+		public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
 		public Transform parent
 		{
