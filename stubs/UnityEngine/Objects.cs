@@ -18,14 +18,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) => Engine.Destroy(o);
 		public static void DestroyObject(Object o) => Engine.Destroy(o);
-		public static void DontDestroyOnLoad(Object o) { if (o is GameObject g) g.kept = true; else if (o is Component c) c.gameObject.kept = true; }
-
-		public static Object Instantiate(Object original)
-		{
-			GameObject go = original as GameObject ?? (original as Component)?.gameObject;
-			GameObject copy = go.Copy();
-			return original is Component c ? copy.GetComponent(c.GetType()) : copy;
-		}
+		public static void DontDestroyOnLoad(Object o) => ((GameObject)o).kept = true;
+		public static Object Instantiate(Object original) => ((GameObject)original).Copy();
 	}
 
 	public sealed class GameObject : Object
@@ -104,12 +98,9 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public AudioSource audio => gameObject.audio;
-		public Camera camera => gameObject.camera;
-		public Renderer renderer => gameObject.renderer;
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
-		public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method, options);
 		internal Component Clone() { Component c = (Component)MemberwiseClone(); c.started = false; return c; }
 	}
 

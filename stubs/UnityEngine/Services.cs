@@ -148,7 +148,6 @@ namespace UnityEngine
 		}
 
 		internal void Wait() => reply.Wait(TimeSpan.FromSeconds(10));
-		public bool isDone => reply.IsCompleted;
 		public string text => reply.IsCompleted ? reply.Result.text : "";
 		public string error => reply.IsCompleted ? reply.Result.error : null;
 	}
