@@ -174,10 +174,12 @@ namespace UnityEngine
 			co.www = wait as WWW;
 		}
 
+		static IEnumerable<Collider> Colliders() => objects.Where(o => o.activeInHierarchy)
+			.SelectMany(o => o.components).OfType<Collider>().Where(c => !c.destroyed && c.enabled);
+
 		static void Triggers()
 		{
-			List<Collider> all = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components)
-				.OfType<Collider>().Where(c => !c.destroyed && c.enabled).ToList();
+			List<Collider> all = Colliders().ToList();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
@@ -199,7 +201,7 @@ namespace UnityEngine
 		internal static bool Raycast(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit { distance = float.MaxValue };
-			foreach (Collider c in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>().Where(c => !c.destroyed && c.enabled))
+			foreach (Collider c in Colliders())
 			{
 				Vector3 oc = c.transform.position - ray.origin;
 				float along = Vector3.Dot(oc, ray.direction);
