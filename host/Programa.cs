@@ -31,6 +31,7 @@ public static class Programa
 					case "screen":
 						Console.WriteLine("scene " + Application.loadedLevelName);
 						foreach (string d in Engine.Drawn) Console.WriteLine(d);
+						foreach (string d in Engine.Gizmos) Console.WriteLine(d);
 						break;
 					default: Console.WriteLine("commands: wait S, click X Y, type TEXT, move NAME X Y Z, screen, quit"); break;
 				}
