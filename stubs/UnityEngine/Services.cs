@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -125,7 +126,7 @@ namespace UnityEngine
 		public void AddField(string name, string value) => fields.Add(new KeyValuePair<string, string>(name, value));
 	}
 
-	/// <summary>An HTTP request through HttpClient's default proxy (the http_proxy setting).</summary>
+	/// <summary>An HTTP request through HttpClient's default proxy (the http_proxy setting) as it is when the WWW is made.</summary>
 	public class WWW
 	{
 		readonly Task<(string text, string error)> reply;
@@ -134,11 +135,12 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
+			IWebProxy proxy = HttpClient.DefaultProxy;
 			reply = Task.Run(async () =>
 			{
 				try
 				{
-					using HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+					using HttpClient client = new HttpClient(new HttpClientHandler { Proxy = proxy }) { Timeout = TimeSpan.FromSeconds(10) };
 					HttpResponseMessage r = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
 					string text = await r.Content.ReadAsStringAsync();
 					return r.IsSuccessStatusCode ? (text, (string)null) : (text, (int)r.StatusCode + " " + r.ReasonPhrase);
