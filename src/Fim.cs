@@ -253,52 +253,50 @@ public class Fim : MonoBehaviour
 		
 		Debug.Log( download.text);
 
-		// The counter is only raised after a response arrives and is never reset after Start, so
+		// The counter is only raised after a request ends and is never reset after Start, so
 		// every failed reply counts toward the limit.
 		gravaTentativas++;
 		Debug.Log("tentativa numero " + gravaTentativas);
 
-		// An empty reply neither retries nor sets status 2, so the screen stays on "Sending..."
-		// with nothing more sent.
+		// An empty reply, such as a failed connection, is handled below as a failed reply: it is
+		// retried, then saved for later with status 2.
 		if (download.text == string.Empty) {
 			Debug.Log("Nenhuma informação foi encontrada. Tente mais tarde.");
-		} else {
-			
+		}
+		
+		Debug.Log(download.text);
+
+		// A successful reply is expected as "ok;<id>"; the part after the first ';' is stored
+		// as id_ranking. LimpaDados runs first because DeleteAll would otherwise erase that
+		// id.
+		if (download.text.Split(';')[0] == "ok") {
+
+			Debug.Log("Informação salva com sucesso!");
 			Debug.Log(download.text);
+			LimpaDados(false);
+			PlayerPrefs.SetString("id_ranking",download.text.Split(';')[1]);
+			Application.LoadLevel("ranking"); 
+			
+		} else {
 
-			// A successful reply is expected as "ok;<id>"; the part after the first ';' is stored
-			// as id_ranking. LimpaDados runs first because DeleteAll would otherwise erase that
-			// id.
-			if (download.text.Split(';')[0] == "ok") {
+			// verificar se é o limite
+			// se nao for, tenta novamente
 
-				Debug.Log("Informação salva com sucesso!");
-				Debug.Log(download.text);
-				LimpaDados(false);
-				PlayerPrefs.SetString("id_ranking",download.text.Split(';')[1]);
-				Application.LoadLevel("ranking"); 
-				
-			} else {
+			Debug.Log("Erro na gravação");	
 
-				// verificar se é o limite
-				// se nao for, tenta novamente
-
-				Debug.Log("Erro na gravação");	
-
-				// With the check at <= 3, a reply that is not "ok" is retried until the fourth
-				// failed reply, so at most four posts are sent. gravaTentativasLimite is not read
-				// here.
-				if (gravaTentativas <= 3) {
-					StartCoroutine(ranking_grava());	
-				} else {	
-					// The form values are saved only after the last failed reply; status 2 then
-					// shows the error and the button to the ranking scene.
-					LimpaDados(true);
-					Debug.Log("nao tem jeito");
-					status_gravando = 2;
-				}
-
-
+			// With the check at <= 3, a reply that is not "ok" is retried until the fourth
+			// failed reply, so at most four posts are sent. gravaTentativasLimite is not read
+			// here.
+			if (gravaTentativas <= 3) {
+				StartCoroutine(ranking_grava());	
+			} else {	
+				// The form values are saved only after the last failed reply; status 2 then
+				// shows the error and the button to the ranking scene.
+				LimpaDados(true);
+				Debug.Log("nao tem jeito");
+				status_gravando = 2;
 			}
+
 
 		}
 
@@ -308,12 +306,12 @@ public class Fim : MonoBehaviour
 		// Seconds part is the remainder of the total mod 60, floored; 125.5 gives 5.
 		int segundos_inteiro = (int)Mathf.FloorToInt(segundos%60);
 		int minutos_inteiro =  (int)Mathf.FloorToInt((segundos)/60);
-		// This is the whole minutes mod 60, so 3725 seconds shows as "02:05" and whole hours are
-		// dropped.
-		int horas =  (int)Mathf.FloorToInt((float)minutos_inteiro%60);
+		// These are all the whole minutes, hours included, so 3725 seconds shows as "62:05".
+		int horas =  minutos_inteiro;
 		
-		// Pads to two digits by putting a "0" in front and keeping the last two characters.
-		string horasS = ("0" + horas.ToString()).Substring(("0" + horas.ToString()).Length -2,2);
+		// Minutes pad to at least two digits; seconds pad to two by putting a "0" in front and
+		// keeping the last two characters.
+		string horasS = horas.ToString("00");
 		string segundos_inteiroS = ("0" + segundos_inteiro.ToString()).Substring(("0" + segundos_inteiro.ToString()).Length -2,2);
 		
 		return horasS + ":" + segundos_inteiroS;

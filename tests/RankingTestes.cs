@@ -73,6 +73,18 @@ public class RankingTestes : Cena, IClassFixture<ServidorRanking>
 	}
 
 	[Fact]
+	public void Fim_sem_conexao_tenta_e_guarda_o_tempo_com_as_horas()
+	{
+		PlayerPrefs.SetFloat("tempo_level_3-3", 3725.25f);
+		Proxy(PortaLivre());
+		Enviar("Bia");
+		Engine.Run(0.5f);
+		Assert.Equal(4, Logou("tentativa numero"));
+		Assert.Equal("62:05.25", PlayerPrefs.GetString("tempo"));
+		Assert.True(Desenhou("label \"Connection Error\""));
+	}
+
+	[Fact]
 	public void Ranking_envia_o_pendente_e_lista_os_resultados()
 	{
 		PlayerPrefs.SetString("salvaDepois", "1");

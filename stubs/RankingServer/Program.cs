@@ -23,7 +23,7 @@ app.Run(async ctx =>
 		else if (Campo("opt") == "carregar")
 		{
 			string dev = Campo("dev"), meu = Campo("id");
-			var ordem = registros.Where(r => r.device == dev).OrderBy(r => r.tempo, StringComparer.Ordinal).ThenBy(r => r.id).ToList();
+			var ordem = registros.Where(r => r.device == dev).OrderBy(r => r.tempo.Length).ThenBy(r => r.tempo, StringComparer.Ordinal).ThenBy(r => r.id).ToList();
 			var linhas = ordem.Select((r, i) => (r, pos: i + 1)).Where(x => x.pos <= 10 || x.r.id.ToString() == meu);
 			resposta = string.Concat(linhas.Select(x => $"{dev};{x.pos};{x.r.id};{x.r.nome};{x.r.tempo};{x.r.pontos}|"));
 		}
