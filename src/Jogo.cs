@@ -118,13 +118,12 @@ public class Jogo : MonoBehaviour {
 	
 	void Start() {
 		#region Configuração de telas
-		// This takes the scene name from index 6 and drops the last two characters, then parses
-		// what remains as an integer. For a name of the form "cenarioW-L" the parsed text is "oW".
-		// Int32.Parse throws on text that is not a number, which ends Start before fim or the
-		// intro run.
-		PlayerPrefs.SetInt("currentWorld",System.Int32.Parse(Application.loadedLevelName.Substring(6, Application.loadedLevelName.Length -8)));
+		// For a level the scene name is "level_W-L": from index 6, less the last two characters,
+		// it gives the world W. The "fim" scene has no world, so it only sets fim.
 		if (Application.loadedLevelName == "fim") {
 			fim = true;
+		} else {
+			PlayerPrefs.SetInt("currentWorld",System.Int32.Parse(Application.loadedLevelName.Substring(6, Application.loadedLevelName.Length -8)));
 		}
 		rect_tarjapreta = new Rect(-100, -100, 0, 0);
 		rect_relogio = new Rect(-100, -100, 0, 0);
