@@ -16,8 +16,8 @@ public class losango : MonoBehaviour
 			other.audio.PlayOneShot (sound_item);
 			(other.gameObject.GetComponent (typeof(Player))as Player).coletaItem ();
 			DestroyObject (this.gameObject);
-			Particula.transform.position = this.gameObject.transform.position;
-			Instantiate (Particula);
+			GameObject copia = Instantiate (Particula) as GameObject;
+			copia.transform.position = this.gameObject.transform.position;
 		}
 	}
 
