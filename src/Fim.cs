@@ -306,12 +306,10 @@ public class Fim : MonoBehaviour
 		// Seconds part is the remainder of the total mod 60, floored; 125.5 gives 5.
 		int segundos_inteiro = (int)Mathf.FloorToInt(segundos%60);
 		int minutos_inteiro =  (int)Mathf.FloorToInt((segundos)/60);
-		// These are all the whole minutes, hours included, so 3725 seconds shows as "62:05".
-		int horas =  minutos_inteiro;
-		
-		// Minutes pad to at least two digits; seconds pad to two by putting a "0" in front and
-		// keeping the last two characters.
-		string horasS = horas.ToString("00");
+		// All the whole minutes, hours included, pad to at least two digits, so 3725 seconds shows
+		// as "62:05"; seconds pad to two by putting a "0" in front and keeping the last two
+		// characters.
+		string horasS = minutos_inteiro.ToString("00");
 		string segundos_inteiroS = ("0" + segundos_inteiro.ToString()).Substring(("0" + segundos_inteiro.ToString()).Length -2,2);
 		
 		return horasS + ":" + segundos_inteiroS;
