@@ -153,10 +153,10 @@ public class Main : MonoBehaviour {
 		int by = 480;
 		
 		// calculate the scale
-		Matrix4x4 tossvar = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 ((1.0F * Screen.width) / bx, (1.0F * Screen.height) / by, 1.0F));
+		Matrix4x4 newMat = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 ((1.0F * Screen.width) / bx, (1.0F * Screen.height) / by, 1.0F));
 		
 		// set the scale
-		GUI.matrix = tossvar;	
+		GUI.matrix = newMat;	
 		
 		GUI.DrawTexture(new Rect(0,0,800,480), gui_bg1);
 		
@@ -166,25 +166,25 @@ public class Main : MonoBehaviour {
 		
 		GUI.DrawTexture(rect_logo1, gui_logo1);
 
-		GUIStyle style = new GUIStyle();
-		style.normal.background = gui_bt_newgame0;
-		style.hover.background = gui_bt_newgame1;
+		GUIStyle botaonewgame = new GUIStyle();
+		botaonewgame.normal.background = gui_bt_newgame0;
+		botaonewgame.hover.background = gui_bt_newgame1;
 		
-		GUIStyle style2 = new GUIStyle();
-		style2.normal.background = gui_bt_loadgame0;
-		style2.hover.background = gui_bt_loadgame1;
+		GUIStyle botaoloadgame = new GUIStyle();
+		botaoloadgame.normal.background = gui_bt_loadgame0;
+		botaoloadgame.hover.background = gui_bt_loadgame1;
 		
-		GUIStyle style3 = new GUIStyle();
-		style3.normal.background = gui_bt_ranking0;
-		style3.hover.background = gui_bt_ranking1;	
+		GUIStyle botaoranking = new GUIStyle();
+		botaoranking.normal.background = gui_bt_ranking0;
+		botaoranking.hover.background = gui_bt_ranking1;	
 		
-		GUIStyle style4 = new GUIStyle();
-		style4.normal.background = gui_bt_yes0;
-		style4.hover.background = gui_bt_yes1;
+		GUIStyle botaoyes = new GUIStyle();
+		botaoyes.normal.background = gui_bt_yes0;
+		botaoyes.hover.background = gui_bt_yes1;
 		
-		GUIStyle style5 = new GUIStyle();
-		style5.normal.background = gui_bt_no0;
-		style5.hover.background = gui_bt_no1;		
+		GUIStyle botaono = new GUIStyle();
+		botaono.normal.background = gui_bt_no0;
+		botaono.hover.background = gui_bt_no1;		
 		
 		if(!tela_confirma) 
 		{
@@ -201,7 +201,7 @@ public class Main : MonoBehaviour {
 			
 			if(count_saved_sessions > 0)
 			{
-				if(GUI.Button (rect_bt_loadgame, new GUIContent (string.Empty, "load"), style2))
+				if(GUI.Button (rect_bt_loadgame, new GUIContent (string.Empty, "load"), botaoloadgame))
 				{	
 					audio.PlayOneShot(sound_btclick, 1.2f);
 					Application.LoadLevel("LevelMenu");			
@@ -209,13 +209,13 @@ public class Main : MonoBehaviour {
 					
 				// With saved progress, New Game only opens the confirmation. Nothing is deleted
 				// until Yes.
-				if(GUI.Button (rect_bt_newgame, new GUIContent (string.Empty, "new"), style))
+				if(GUI.Button (rect_bt_newgame, new GUIContent (string.Empty, "new"), botaonewgame))
 				{	
 					audio.PlayOneShot(sound_btclick, 1.2f);
 					tela_confirma = true;
 				}
 				
-				if(GUI.Button (rect_bt_ranking, new GUIContent (string.Empty, "ranking2"), style3))
+				if(GUI.Button (rect_bt_ranking, new GUIContent (string.Empty, "ranking2"), botaoranking))
 				{	
 					audio.PlayOneShot(sound_btclick, 1.2f);
 					Application.LoadLevel("ranking");			
@@ -224,13 +224,13 @@ public class Main : MonoBehaviour {
 			else
 			{
 				// Nothing is saved, so this starts a new game at once with no confirmation.
-				if(GUI.Button (rect_bt_newgame, new GUIContent (string.Empty, "new2"), style))
+				if(GUI.Button (rect_bt_newgame, new GUIContent (string.Empty, "new2"), botaonewgame))
 				{	
 					audio.PlayOneShot(sound_btclick, 1.2f);
 					StartCoroutine(menu_newgame());
 				}
 				
-				if(GUI.Button (rect_bt_ranking, new GUIContent (string.Empty, "ranking2"), style3))
+				if(GUI.Button (rect_bt_ranking, new GUIContent (string.Empty, "ranking2"), botaoranking))
 				{	
 					audio.PlayOneShot(sound_btclick, 1.2f);
 					Application.LoadLevel("ranking");			
@@ -249,13 +249,13 @@ public class Main : MonoBehaviour {
 			GUI.Label (new Rect (0, 300, 800, 30), "and start a new one?", font_aeromatics);
 			GUI.color = Color.white;
 			
-			if(GUI.Button (new Rect(265, 340, 120, 54), string.Empty, style4))
+			if(GUI.Button (new Rect(265, 340, 120, 54), string.Empty, botaoyes))
 			{	
 				audio.PlayOneShot(sound_btclick, 1.2f);
 				StartCoroutine(menu_newgame());
 			}
 				
-			if(GUI.Button (new Rect(420, 340, 120, 54), string.Empty, style5))
+			if(GUI.Button (new Rect(420, 340, 120, 54), string.Empty, botaono))
 			{	
 				audio.PlayOneShot(sound_btclick, 1.2f);
 				
