@@ -167,7 +167,7 @@ public class LevelMenu : MonoBehaviour {
 	private void OnGUI ()
 	{
 		// GUI DEFINED SCALE
-		    Matrix4x4 svMat, rotationMat;
+		    Matrix4x4 svMat, scaleMat;
             int guiWidth = 800;
             int guiHeight = 480;
 
@@ -175,8 +175,8 @@ public class LevelMenu : MonoBehaviour {
             
             // Scales a fixed 800x480 layout to the screen size. On a 1600x960 screen both scale
             // factors are 2, so every Rect below uses design coordinates.
-            rotationMat = Matrix4x4.TRS (Vector3.zero,Quaternion.identity,new Vector3((1.0f*Screen.width)/guiWidth,(1.0f*Screen.height)/guiHeight,1));
-            GUI.matrix = rotationMat;
+            scaleMat = Matrix4x4.TRS (Vector3.zero,Quaternion.identity,new Vector3((1.0f*Screen.width)/guiWidth,(1.0f*Screen.height)/guiHeight,1));
+            GUI.matrix = scaleMat;
 			
 		// GUI FUNCTIONS	
 		
@@ -196,7 +196,7 @@ public class LevelMenu : MonoBehaviour {
 		// look on later calls.
 		font_aeromatics16.normal.textColor = Color.black;
 		font_aeromatics16.alignment = TextAnchor.UpperLeft;
-        font_quadrangle11.normal.textColor = new Color(0, (float)0.88, 0);		// Verde neon
+        font_quadrangle11.normal.textColor = new Color(0, 0.88f, 0);		// Verde neon
 		
 		Rect rctMundo;
 		
@@ -358,13 +358,13 @@ public class LevelMenu : MonoBehaviour {
 		}
 		
 		// GUI - Botton Back
-		GUIStyle height = new GUIStyle();
-		height.normal.background = gui_bt_menu0;
-		height.hover.background = gui_bt_menu1;
+		GUIStyle botaomenu = new GUIStyle();
+		botaomenu.normal.background = gui_bt_menu0;
+		botaomenu.hover.background = gui_bt_menu1;
 		GUI.color = Color.white;
 		// The back button loads the scene "Main" right away, without the fade that level starts
 		// use.
-		if (GUI.Button(new Rect(220,412,350,50),new GUIContent("","bt_main"),height)) {
+		if (GUI.Button(new Rect(220,412,350,50),new GUIContent("","bt_main"),botaomenu)) {
 			this.audio.PlayOneShot(sound_btclick, 5.2f);
 			Application.LoadLevel("Main");
 		}
@@ -431,8 +431,7 @@ public class LevelMenu : MonoBehaviour {
 			string s2 = ("0" + m2.ToString()).Substring(("0" + m2.ToString()).Length-2,2);
 			string s3 = ("0" + s1.ToString()).Substring(("0" + s1.ToString()).Length-2,2);
 				
-				string wtf = s2+":"+s3;
-				return wtf;
+				return s2+":"+s3;
 		}
 	
 	private string ConvMillisToTime (float tempo) {
@@ -449,7 +448,7 @@ public class LevelMenu : MonoBehaviour {
 					// Keeps the first two digits of the fraction, padded and not rounded: 125.37
 					// gives "37", 125.5 gives "50", and 125 gives "00". Together with
 					// ConvSecToTime this shows as "02:05:37".
-					convMil = (tempoConv[1].ToString()+"00").Substring(0,2);
+					convMil = (tempoConv[1]+"00").Substring(0,2);
 			}else{
 				convMil = "00";
 			}
