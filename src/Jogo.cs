@@ -109,8 +109,8 @@ public class Jogo : MonoBehaviour {
 	private void tween_painelcortina_baixo(Rect newCoordinates) {
 		rect_painelcortina_baixo = newCoordinates;
 	}
-	private void tween_camera_fov(float newCoordinates) {
-		GameObject.Find("Camera").camera.fieldOfView = newCoordinates;
+	private void tween_camera_fov(float newFieldOfView) {
+		GameObject.Find("Camera").camera.fieldOfView = newFieldOfView;
 	}
 	private void tween_camera_lookat(Vector3 newCoordinates) {
 		GameObject.Find("Camera").camera.transform.LookAt(newCoordinates);
@@ -309,7 +309,7 @@ public class Jogo : MonoBehaviour {
 		if (abrir == 1) {
 			ativo = false; paused = true;
 			relogio_oculta();
-			GameObject.Find("MusicManager_Old").gameObject.SendMessage("call_FadeOutMusic", SendMessageOptions.DontRequireReceiver);
+			GameObject.Find("MusicManager_Old").SendMessage("call_FadeOutMusic", SendMessageOptions.DontRequireReceiver);
 			rect_painelcortina_cima = new Rect(0, -350, 800, 391);
 			rect_painelcortina_baixo = new Rect(0, 600, 800, 344);
 			rect_txt_paused = new Rect(180, -280, gui_txt_paused.width, gui_txt_paused.height);
@@ -332,7 +332,7 @@ public class Jogo : MonoBehaviour {
 		if (abrir == 0) {
 			// This is cleared first so the buttons cannot be pressed again while they slide away.
 			paused_menu_ativo = false;
-			GameObject.Find("MusicManager_Old").gameObject.SendMessage("call_FadeInMusic", SendMessageOptions.DontRequireReceiver);
+			GameObject.Find("MusicManager_Old").SendMessage("call_FadeInMusic", SendMessageOptions.DontRequireReceiver);
 			iTween.ValueTo(gameObject,iTween.Hash("from",new Rect(234, 340, 350, 46),"to",new Rect(234, 550, 350, 46),"time",0.2f,"delay",0.0f,"onupdate","tween_bt_backtomenu","easetype",iTween.EaseType.easeInExpo));
 			iTween.ValueTo(gameObject,iTween.Hash("from",new Rect(234, 280, 350, 46),"to",new Rect(234, 550, 350, 46),"time",0.2f,"delay",0.1f,"onupdate","tween_bt_restart","easetype",iTween.EaseType.easeInExpo));
 			iTween.ValueTo(gameObject,iTween.Hash("from",new Rect(234, 180, 350, 46),"to",new Rect(234, 550, 350, 46),"time",0.2f,"delay",0.2f,"onupdate","tween_bt_resume","easetype",iTween.EaseType.easeInExpo));
@@ -406,7 +406,7 @@ public class Jogo : MonoBehaviour {
 		iTween.Stop(GameObject.FindGameObjectWithTag("Player"));
 		iTween.ShakePosition(GameObject.Find("CameraVoadora"), iTween.Hash("time", 0.4f, "amount", new Vector3(0.1f,0.1f,0.1f)));
 		yield return new WaitForSeconds(0.5f);
-		GameObject.FindGameObjectWithTag("Player").gameObject.renderer.enabled = false;
+		GameObject.FindGameObjectWithTag("Player").renderer.enabled = false;
 		yield return new WaitForSeconds(0.5f);
 		(GameObject.Find("CameraVoadora").GetComponent( typeof (CameraVoadora) ) as CameraVoadora).Voando = false;
 		(GameObject.Find("CameraVoadora").GetComponent( typeof (CameraVoadora) ) as CameraVoadora).LookAt_pos = GameObject.FindGameObjectWithTag("Player").transform.position;
@@ -493,10 +493,6 @@ public class Jogo : MonoBehaviour {
 		Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero,Quaternion.identity,new Vector3(1.0f * Screen.width/minimumWidth, 1.0f * Screen.height/minimumHeight, 1.0f));
 		GUI.matrix = matrix;
 		
-		GUIStyle botaorestart = new GUIStyle();
-		botaorestart.normal.background = gui_bt_restart0;
-		botaorestart.hover.background = gui_bt_restart1;
-		
 		// GUI menu
 		if (!GameObject.Find("Camera").camera.enabled) {
 			GUI.color = Color.black;
@@ -572,9 +568,9 @@ public class Jogo : MonoBehaviour {
 			botaoresume.normal.background = gui_bt_resume0;
 			botaoresume.hover.background = gui_bt_resume1;
 			
-			GUIStyle botaorestart2 = new GUIStyle();
-			botaorestart2.normal.background = gui_bt_restart0;
-			botaorestart2.hover.background = gui_bt_restart1;
+			GUIStyle botaorestart = new GUIStyle();
+			botaorestart.normal.background = gui_bt_restart0;
+			botaorestart.hover.background = gui_bt_restart1;
 
 			GUIStyle botaobacktomenu = new GUIStyle();
 			botaobacktomenu.normal.background = gui_bt_backtomenu0;
@@ -588,7 +584,7 @@ public class Jogo : MonoBehaviour {
 			if (GUI.Button(rect_bt_resume, "", botaoresume) && paused_menu_ativo) {
 					StartCoroutine(executar_pause_menu(0, true));
 			}
-			if (GUI.Button(rect_bt_restart, "", botaorestart2) && paused_menu_ativo) {
+			if (GUI.Button(rect_bt_restart, "", botaorestart) && paused_menu_ativo) {
 					StartCoroutine(executar_restart());
 			}
 			if (GUI.Button(rect_bt_backtomenu, "", botaobacktomenu) && paused_menu_ativo) {
@@ -660,7 +656,7 @@ public class Jogo : MonoBehaviour {
 		string[] str = tempo.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(new char[]{'.'});
 		string result = "00";
 		if (str.Length > 1) {
-			result = (str[1].ToString() + "00").Substring(0, 2);
+			result = (str[1] + "00").Substring(0, 2);
 		} else {
 			result = "00";
 		}
