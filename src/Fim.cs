@@ -93,13 +93,13 @@ public class Fim : MonoBehaviour
 		}
 
 		Debug.Log(tempo_total);
-		Debug.Log(ConvSecToTime(tempo_total).ToString() + "." + ConvMillisToTime(tempo_total));
+		Debug.Log(ConvSecToTime(tempo_total) + "." + ConvMillisToTime(tempo_total));
 
 		
 		form_pontos = bonus_total.ToString();
 		// The posted time string is "<a>:<ss>.<ff>"; for 125.5 seconds it reads "02:05.50". The
 		// same string is saved by LimpaDados when posting fails.
-		form_tempo =  ConvSecToTime(tempo_total).ToString() + "." + ConvMillisToTime(tempo_total);
+		form_tempo =  ConvSecToTime(tempo_total) + "." + ConvMillisToTime(tempo_total);
 	}
 
 	public IEnumerator load_level(string level){
@@ -150,15 +150,15 @@ public class Fim : MonoBehaviour
 		font_quadrangle.normal.textColor = new Color(1.0f,0.88f,0.0f);
 		font_quadrangle.alignment = TextAnchor.LowerCenter;
 		
-		GUI.DrawTexture(new Rect( 265, 215, ((gui_totalTime.width)),((gui_totalTime.height)) ), gui_totalTime);
+		GUI.DrawTexture(new Rect( 265, 215, gui_totalTime.width, gui_totalTime.height ), gui_totalTime);
 		
 		font_quadrangle.normal.textColor = Color.black;
-		GUI.Label(new Rect(265, 224, ((gui_totalTime.width)), 20), "TOTAL TIME", font_quadrangle);
+		GUI.Label(new Rect(265, 224, gui_totalTime.width, 20), "TOTAL TIME", font_quadrangle);
 		
 		font_quadrangle.normal.textColor = new Color(1.0f,0.8627451f,0.0f);
 		
 		font_aeromatics.alignment = TextAnchor.MiddleCenter;
-		GUI.Label(new Rect(265, 224, ((gui_totalTime.width)), 85), form_tempo, font_aeromatics);
+		GUI.Label(new Rect(265, 224, gui_totalTime.width, 85), form_tempo, font_aeromatics);
 
 		GUI.color = new Color(1.0f,1.0f,1.0f,0.4f);
 		GUI.DrawTexture( new Rect( 102, 310, 598, 110 ), tarja_preta );
@@ -176,14 +176,14 @@ public class Fim : MonoBehaviour
 			case 0:	
 
 				font_quadrangle.normal.textColor = new Color(0.0f,0.88f,0.0f);
-				GUIStyle myStyle = new GUIStyle();
-				myStyle.normal.background = gui_textfield;
-				myStyle.font = font_aeromatics.font;
-				myStyle.normal.textColor = new Color(1.0f,0.8627451f,0.0f);
-				myStyle.padding = new RectOffset (10,0,11,0);
+				GUIStyle style_textfield = new GUIStyle();
+				style_textfield.normal.background = gui_textfield;
+				style_textfield.font = font_aeromatics.font;
+				style_textfield.normal.textColor = new Color(1.0f,0.8627451f,0.0f);
+				style_textfield.padding = new RectOffset (10,0,11,0);
 
 
-				form_nome = GUI.TextField( new Rect( 178, 355, 328, 48 ),form_nome,16 , myStyle );
+				form_nome = GUI.TextField( new Rect( 178, 355, 328, 48 ),form_nome,16 , style_textfield );
 
 
 				if (GUI.Button( new Rect( 505, 355, 96, 57),"",style_btok)) {
@@ -217,10 +217,9 @@ public class Fim : MonoBehaviour
 				font_aeromatics.normal.textColor = Color.yellow;
 				font_quadrangle.normal.textColor = Color.red;
 
-				string dots2 =  "Connection Error";
 				font_quadrangle.alignment = TextAnchor.MiddleCenter;
 				
-				GUI.Label( new Rect( 0, 340, 800,40  ),dots2,font_quadrangle );
+				GUI.Label( new Rect( 0, 340, 800,40  ),"Connection Error",font_quadrangle );
 				GUI.Label( new Rect( 0, 360, 800,40  ),"We will keep trying to save your score later.",font_quadrangle );
 
 				if(GUI.Button( new Rect( 355,400, gui_bt_ok0.width, gui_bt_ok0.height),"",style_btok)) {
@@ -284,10 +283,9 @@ public class Fim : MonoBehaviour
 
 			Debug.Log("Erro na gravação");	
 
-			// With the check at <= 3, a reply that is not "ok" is retried until the fourth
-			// failed reply, so at most four posts are sent. gravaTentativasLimite is not read
-			// here.
-			if (gravaTentativas <= 3) {
+			// With the check at <= gravaTentativasLimite (3), a reply that is not "ok" is retried
+			// until the fourth failed reply, so at most four posts are sent.
+			if (gravaTentativas <= gravaTentativasLimite) {
 				StartCoroutine(ranking_grava());	
 			} else {	
 				// The form values are saved only after the last failed reply; status 2 then
@@ -304,15 +302,15 @@ public class Fim : MonoBehaviour
 
 	private string ConvSecToTime(float segundos){		
 		// Seconds part is the remainder of the total mod 60, floored; 125.5 gives 5.
-		int segundos_inteiro = (int)Mathf.FloorToInt(segundos%60);
-		int minutos_inteiro =  (int)Mathf.FloorToInt((segundos)/60);
+		int segundos_inteiro = Mathf.FloorToInt(segundos%60);
+		int minutos_inteiro =  Mathf.FloorToInt((segundos)/60);
 		// All the whole minutes, hours included, pad to at least two digits, so 3725 seconds shows
 		// as "62:05"; seconds pad to two by putting a "0" in front and keeping the last two
 		// characters.
-		string horasS = minutos_inteiro.ToString("00");
+		string minutos_inteiroS = minutos_inteiro.ToString("00");
 		string segundos_inteiroS = ("0" + segundos_inteiro.ToString()).Substring(("0" + segundos_inteiro.ToString()).Length -2,2);
 		
-		return horasS + ":" + segundos_inteiroS;
+		return minutos_inteiroS + ":" + segundos_inteiroS;
 	}
 
 	private string ConvMillisToTime(float tempo){
@@ -324,7 +322,7 @@ public class Fim : MonoBehaviour
 		string tempo_mls = "00";
 		
 		if (tempos.Length > 1) { 
-			tempo_mls = (tempos[1].ToString() + "00").Substring(0,2);
+			tempo_mls = (tempos[1] + "00").Substring(0,2);
 		} else {
 			tempo_mls = "00";	
 		} 
