@@ -149,7 +149,7 @@ public class ranking : MonoBehaviour
 				}
 				
 				if (PlayerPrefs.HasKey("id_ranking")) {
-					if ((_linha_ranking[i].id != null) && (PlayerPrefs.GetString("id_ranking") == _linha_ranking[i].id.ToString()))
+					if ((_linha_ranking[i].id != null) && (PlayerPrefs.GetString("id_ranking") == _linha_ranking[i].id))
 					{
 							destacaJogador= true;
 							GUI.color=new Color(1.0f, 1.0f, 0);
@@ -161,7 +161,6 @@ public class ranking : MonoBehaviour
 		
 				
 				if (destacaJogador) {
-                    GUI.color = Color.black;
                     GUI.color = new Color(0, 0.4f, 0);
 				}
 				else {
@@ -191,12 +190,12 @@ public class ranking : MonoBehaviour
 		GUI.DrawTexture(new Rect(170, 75, 200, 70), gui_txt_ranking);
 		
 		//Desenha botoes
-		GUIStyle bt1 = new GUIStyle ();
-		bt1.normal.background = gui_bt_menu0;
-		bt1.hover.background = gui_bt_menu1;
+		GUIStyle botaomenu = new GUIStyle ();
+		botaomenu.normal.background = gui_bt_menu0;
+		botaomenu.hover.background = gui_bt_menu1;
 		GUI.color = Color.white;
 	
-		if (GUI.Button(new Rect(220,412,350,50), new GUIContent("","bt_main"),bt1)) {
+		if (GUI.Button(new Rect(220,412,350,50), new GUIContent("","bt_main"),botaomenu)) {
 			audio.PlayOneShot(sound_btclick, 5.2f);
 			Application.LoadLevel ("Main");
 		}	
@@ -210,10 +209,10 @@ public class ranking : MonoBehaviour
 	string ConvSecToTime(float segundos) {
 		int tempoSegundos = Mathf.FloorToInt(segundos%60);
 		int tempoMinutos = Mathf.FloorToInt(segundos/ 60);
-		int tempoHoras = Mathf.FloorToInt(tempoMinutos%60);
+		int tempoMinutosNaHora = Mathf.FloorToInt(tempoMinutos%60);
 		
 		
-		string minutos = ("0"+tempoHoras.ToString()).Substring(("0"+tempoHoras.ToString()).Length-2, 2);
+		string minutos = ("0"+tempoMinutosNaHora.ToString()).Substring(("0"+tempoMinutosNaHora.ToString()).Length-2, 2);
 		string segundo = ("0"+tempoSegundos.ToString()).Substring(("0"+tempoSegundos.ToString()).Length-2, 2);
 		
 		return minutos+":"+segundo;
@@ -225,7 +224,7 @@ public class ranking : MonoBehaviour
 		string[] auxTempo = tempo.ToString ().Split (new char[]{'.'});
 		string millis = "00";
 		if (auxTempo.Length > 1) {
-			millis = (auxTempo [1].ToString () + "00").Substring (0, 2);
+			millis = (auxTempo [1] + "00").Substring (0, 2);
 		} else {
 			millis = "00";
 		}
