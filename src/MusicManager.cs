@@ -12,7 +12,7 @@ public class MusicManager : MonoBehaviour {
 		(GetComponent (typeof(AudioSource)) as AudioSource).volume = 1f;
 		(GetComponent (typeof(AudioSource)) as AudioSource).pitch = 1f;
 		
-		//Verifica se existe alguma msica com mesmo nome antes daquela de agora
+		//Verifica se existe alguma música com mesmo nome antes daquela de agora
 		GameObject _old = GameObject.Find("MusicManager_Old");
 		// The search runs before this object renames itself, so it finds the object that survived
 		// from the previous scene.
@@ -25,20 +25,20 @@ public class MusicManager : MonoBehaviour {
 			// restarting. If it differs, the old one fades out and is destroyed.
 			if(atual.Equals(antigo))
 			{
-				//Destri a atual, para que execute efetivamente apenas a anterior
+				//Destrói a atual, para que execute efetivamente apenas a anterior
 				Destroy(gameObject);
 			}
 			else
 			{
-				//Para de ser executada em segundo plano a msica anterior
+				//Para de ser executada em segundo plano a música anterior
 				_old.SendMessage("call_DestroyMusic", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		
-		//Muda o nome da atual para que reconhea a antiga na prxima vez
+		//Muda o nome da atual para que reconheça a antiga na próxima vez
 		gameObject.name = "MusicManager_Old";
 		
-		//No destrua a msica que est sendo executada ao resetar a fase
+		//Não destrua a música que está sendo executada ao resetar a fase
 		DontDestroyOnLoad(gameObject);
 	}
 	
@@ -52,20 +52,20 @@ public class MusicManager : MonoBehaviour {
 	
 	public void call_DestroyMusic()
 	{
-		//Para a msica e depois deixa livre para destruio:
+		//Para a música e depois deixa livre para destruição:
 		StartCoroutine(DestroyMusic());
 	}
 	
 	public void call_FadeOutMusic()
 	{
-		//Realiza FadeOut na msica:
+		//Realiza FadeOut na música:
 		StartCoroutine(FadeOutMusic());
 	}
 	
 	public void call_FadeInMusic()
 	{
 
-		//Realiza FadeIn na msica:
+		//Realiza FadeIn na música:
 		StartCoroutine(FadeInMusic());
 	}
 	
@@ -75,10 +75,10 @@ public class MusicManager : MonoBehaviour {
 		// loop ends. Each frame closes a deltaTime share of the gap.
 		Debug.Log ("destroy musica");
 		
-		//Faz o FadeOut da msica:
+		//Faz o FadeOut da música:
 		while ((GetComponent (typeof (AudioSource)) as AudioSource).volume > 0.01f)
 		{
-			//Apenas torna a msica levemente abaixo de igual rpido.
+			//Apenas torna a música levemente abaixo de igual rápido.
 			(GetComponent (typeof (AudioSource)) as AudioSource).volume = Mathf.Lerp((GetComponent (typeof (AudioSource)) as AudioSource).volume, -0.5f, Time.deltaTime);
 			yield return 0;
 		}

@@ -33,7 +33,7 @@ public class Player : MonoBehaviour {
 		if(GameObject.Find("Sombra"))
 			GameObject.Find("Sombra").transform.position=this.gameObject.transform.position;
 		
-		//Efeito de flutuao final da fase: 
+		//Efeito de flutuação final da fase: 
 		flutuador += Time.deltaTime;
 		// Floating and spinning run only while no iTween is attached, so they do not fight a
 		// running tween.
