@@ -127,7 +127,7 @@ public class Fim : MonoBehaviour
 		GUI.matrix = newMat;
 		
 		// fundo ranking list
-		GUI.DrawTexture(new Rect(0, 0, 800, 480), gui_bg1);
+		GUI.DrawTexture(new Rect(0, 0, gui_x, gui_y), gui_bg1);
 		
 
 		// fundo painel fim

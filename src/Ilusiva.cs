@@ -45,7 +45,7 @@ public class Ilusiva : MonoBehaviour {
 
 		// Centred horizontally in the 800x480 virtual space that the GUI matrix scales to the
 		// screen.
-		GUI.DrawTexture(new Rect((800 - guiIlusiva.width) /2 , 160, guiIlusiva.width, guiIlusiva.height), guiIlusiva);
+		GUI.DrawTexture(new Rect((gui_x - guiIlusiva.width) /2 , 160, guiIlusiva.width, guiIlusiva.height), guiIlusiva);
 
 	}
 

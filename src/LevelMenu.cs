@@ -180,7 +180,7 @@ public class LevelMenu : MonoBehaviour {
 			
 		// GUI FUNCTIONS	
 		
-		GUI.DrawTexture(new Rect(0,0,800,480), gui_bg1);
+		GUI.DrawTexture(new Rect(0,0,guiWidth,guiHeight), gui_bg1);
 		GUI.DrawTexture(rect_painel1, gui_painel1);
 
 		// Title Level
@@ -377,12 +377,12 @@ public class LevelMenu : MonoBehaviour {
 		if (textoLoading){
 			
 			GUI.color = Color.black;
-			GUI.DrawTexture(new Rect(0, 0, 800, 480), tarja_preta);
+			GUI.DrawTexture(new Rect(0, 0, guiWidth, guiHeight), tarja_preta);
 			GUI.color = Color.white;
 			
 			font_aeromatics16.normal.textColor = Color.white;
 			font_aeromatics16.alignment = TextAnchor.MiddleCenter;
-			GUI.Label(new Rect(0, 0, 800, 480), "Loading...", font_aeromatics16);
+			GUI.Label(new Rect(0, 0, guiWidth, guiHeight), "Loading...", font_aeromatics16);
 		
 		}
 	}

@@ -158,7 +158,7 @@ public class Main : MonoBehaviour {
 		// set the scale
 		GUI.matrix = newMat;	
 		
-		GUI.DrawTexture(new Rect(0,0,800,480), gui_bg1);
+		GUI.DrawTexture(new Rect(0,0,bx,by), gui_bg1);
 		
 		GUI.DrawTexture(new Rect(138,442,credits.width,credits.height), credits);			
 		

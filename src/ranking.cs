@@ -110,7 +110,7 @@ public class ranking : MonoBehaviour
 		
 		
 		//DESENHA BG
-		GUI.DrawTexture(new Rect(0, 0, 800, 480), gui_bg1);
+		GUI.DrawTexture(new Rect(0, 0, resizeWidth, resizeHeight), gui_bg1);
 		GUI.DrawTexture(new Rect(55, 50, 700, 391), gui_painel1);
 		
 		//posicao inicial
