@@ -45,7 +45,7 @@ public class Fim : MonoBehaviour
 
     #endregion
 	
-#region	Proccess
+#region	Process
 
 
 	void Start ()

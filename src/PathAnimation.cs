@@ -19,13 +19,13 @@ public class PathAnimation : MonoBehaviour {
 		
 		if(transform.GetChildCount() > 0)
 		{
-			System.Collections.ArrayList listaPosicoes = new System.Collections.ArrayList();
+			ArrayList listaPosicoes = new ArrayList();
 			
 			pathCalculado = new Vector3[transform.GetChildCount()];
 		
 			for(int i = 0 ; i < transform.GetChildCount() ; i++)
 			{
-				if(ShowGizmos)Gizmos.DrawWireSphere(transform.GetChild(i).transform.position,0.3f);
+				if(ShowGizmos)Gizmos.DrawWireSphere(transform.GetChild(i).position,0.3f);
 				listaPosicoes.Add (transform.GetChild(i).gameObject) ;
 			}
 			

@@ -1,4 +1,4 @@
-// Splash, title, level menu and music: the jobs of the build issue, through the host's scenes.
+// Splash, title, level menu and music, through the host's scenes.
 using UnityEngine;
 using Xunit;
 
